@@ -152,12 +152,8 @@ public class GamePlayManager : AbstractFSMBehaviour
         gameOverState.OnEnterState = HandleOnEnterGameOverState;
 
         pausingState.OnEnterState = HandleOnEnterPausingState;
-        // This second assignment replaces the enter handler set on the line above, so entering the
-        // pausing state runs HandleOnExitPausingState and no exit handler is set.
-        pausingState.OnEnterState = HandleOnExitPausingState;
+        pausingState.OnExitState = HandleOnExitPausingState;
 
-        // The reviving state is set up here but not registered below, unlike the other states;
-        // SwitchState(onRevivingState) depends on how the base class treats unregistered states.
         onRevivingState.OnEnterState = HandleOnEnterRevivingState;
         
         onDialogSate.OnEnterState = HandleOnEnterDialogState;
@@ -169,6 +165,7 @@ public class GamePlayManager : AbstractFSMBehaviour
         RegisterState(pausingState);
         RegisterState(gameOverState);
         RegisterState(winLevelState);
+        RegisterState(onRevivingState);
 
         SwitchState(loadingState);
     }

@@ -400,12 +400,12 @@ public class SoundManager : SingletonBehaviour<SoundManager>
 
     public void PlaySoundLoadingOpenDoor()
     {
-        
+        PlaySound(soundOpenDoor.clip, soundOpenDoor.volumeScale);
     }
 
     public void PlaySoundLoadingCloseDoor()
     {
-
+        PlaySound(soundCloseDoor.clip, soundCloseDoor.volumeScale);
     }
 
     public void PlaySoundPlayerHurt()
@@ -421,12 +421,13 @@ public class SoundManager : SingletonBehaviour<SoundManager>
     public void PlaySoundSplash()
     {
         PlaySound(splashMusic.clip, splashMusic.volumeScale);
+        StartCoroutine(PlaySplashShiledSound());
     }
 
     IEnumerator PlaySplashShiledSound()
     {
         yield return new WaitForSecondsRealtime(2.5f);
-        PlaySound(splashShieldFallen.clip, splashMusic.volumeScale);
+        PlaySound(splashShieldFallen.clip, splashShieldFallen.volumeScale);
     }
 
 

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Black and white camera effect, shown while enabled.
+public class BWEffect : MonoBehaviour
+{
+}

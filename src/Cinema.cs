@@ -1,0 +1,7 @@
+public class Cinema : SimpleMenu<Cinema>
+{
+    public override void OnBackPressed()
+    {
+        Close();
+    }
+}

@@ -1,0 +1,4 @@
+public class OnComboChange
+{
+    public int currentCombo;
+}

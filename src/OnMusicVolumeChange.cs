@@ -1,0 +1,4 @@
+public class OnMusicVolumeChange
+{
+    public float currentVolume;
+}

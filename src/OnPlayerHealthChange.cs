@@ -1,0 +1,6 @@
+public class OnPlayerHealthChange
+{
+    public float changeValue;
+    public float currentHealth;
+    public float maxHealth;
+}

@@ -1,0 +1,4 @@
+public class OnSoundVolumeChange
+{
+    public float currentVolume;
+}

@@ -1,0 +1,6 @@
+public enum PlayMode
+{
+    INTRO,
+    LEVEL,
+    COMBO
+}

@@ -1,0 +1,12 @@
+public abstract class SimpleMenu<T> : Menu<T> where T : SimpleMenu<T>
+{
+    public static void Show()
+    {
+        Open();
+    }
+
+    public static void Hide()
+    {
+        Close();
+    }
+}

@@ -1,0 +1,8 @@
+public enum SoundChannel
+{
+    UI,
+    ZombieHit,
+    ZombieDead,
+    Warning,
+    PlayerHurt
+}

@@ -1,0 +1,7 @@
+public enum TUT_TYPE
+{
+    USE_WEAPON,
+    USE_GRENADE,
+    RESCUE_BUTTON,
+    SWITCHING_GUN
+}

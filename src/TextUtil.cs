@@ -1,0 +1,7 @@
+public static class TextUtil
+{
+    public static bool Empty(string text)
+    {
+        return string.IsNullOrEmpty(text);
+    }
+}
