@@ -1,0 +1,43 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts a fresh engine, with the project's scenes registered, as the start does.
+public abstract class GameTest
+{
+    protected GameTest()
+    {
+        EngineLoop.Reset();
+        Scenes.Register();
+    }
+
+    protected static void Load(string scene, float seconds = 0.1f)
+    {
+        SceneManager.LoadScene(scene);
+        EngineLoop.Run(seconds);
+    }
+
+    protected static bool Shown(Component menu)
+    {
+        return menu != null && menu.gameObject.activeInHierarchy;
+    }
+
+    // The player's shots: every zombie on screen dies.
+    protected static void ShootAll()
+    {
+        foreach (BaseEnemy zombie in GameLevelController.Instance.ActiveEnemyWave.SpawnedZombies.ToArray())
+            zombie.Die();
+    }
+
+    protected static bool Until(System.Func<bool> cond, float seconds = 120, bool shoot = false)
+    {
+        return EngineLoop.RunUntil(() =>
+        {
+            if (shoot && GameLevelController.Instance != null) ShootAll();
+            return cond();
+        }, seconds);
+    }
+}
