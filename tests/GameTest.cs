@@ -12,6 +12,7 @@ public abstract class GameTest
     {
         EngineLoop.Reset();
         Scenes.Register();
+        SceneLoader.GetExtras();
     }
 
     protected static void Load(string scene, float seconds = 0.1f)
@@ -36,8 +37,9 @@ public abstract class GameTest
     {
         return EngineLoop.RunUntil(() =>
         {
+            if (cond()) return true;
             if (shoot && GameLevelController.Instance != null) ShootAll();
-            return cond();
+            return false;
         }, seconds);
     }
 }
