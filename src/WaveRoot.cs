@@ -34,9 +34,10 @@ public class WaveRoot : MonoBehaviour
         EventManager.Instance.RemoveListener<OnEnemyDead>(OnEnemyDead);
     }
 
+    // A wave still spawning or with zombies left is not skipped (playing resumes after a revive).
     public void SpawnNextWave()
     {
-        if (currentWave >= waves.Length) return;
+        if (currentWave >= waves.Length || SpawnedZombies.Count > 0 || currentWave >= 0 && spawnedInWave < waves[currentWave]) return;
         currentWave++;
         if (currentWave == waves.Length)
         {
