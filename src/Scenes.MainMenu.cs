@@ -115,14 +115,7 @@ public static partial class Scenes
         views[typeof(Cinema)] = () => Root<Cinema>("Cinema").gameObject;
         views[typeof(BankMenu)] = () => Root<BankMenu>("BankMenu").gameObject;
 
-        views[typeof(SettingMenu)] = () =>
-        {
-            SettingMenu m = Root<SettingMenu>("SettingMenu");
-            m.musicSwitch = Add<Switch>("MusicSwitch", m.transform);
-            m.soundSwitch = Add<Switch>("SoundSwitch", m.transform);
-            return m.gameObject;
-        };
-
+        views[typeof(SettingMenu)] = () => Root<SettingMenu>("SettingMenu").gameObject;
         views[typeof(ExitMenu)] = () =>
         {
             ExitMenu m = Make("ExitMenu").AddComponent<ExitMenu>();
