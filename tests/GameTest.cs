@@ -6,13 +6,19 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test starts a fresh engine, with the project's scenes registered, as the start does.
-public abstract class GameTest
+public abstract class GameTest : System.IDisposable
 {
     protected GameTest()
     {
         EngineLoop.Reset();
         Scenes.Register();
         SceneLoader.GetExtras();
+    }
+
+    // No script may have thrown inside the frame loop.
+    public void Dispose()
+    {
+        Assert.DoesNotContain(Debug.Lines, line => line.Contains("Exception"));
     }
 
     protected static void Load(string scene, float seconds = 0.1f)
