@@ -5,10 +5,6 @@ public class WarningMenu : Dialog<WarningMenu>
 {
     public TextMeshProUGUI textWarning;
 
-    [Header("Colors")]
-    public Color normalColor = Color.white;
-    public Color dangerColor = new Color(1, 0, 0, 1);
-
     public static void Show(string message, WarningType type)
     {
         if (Instance == null || !Instance.gameObject.activeSelf)
@@ -16,7 +12,6 @@ public class WarningMenu : Dialog<WarningMenu>
             Open();
         }
         Instance.textWarning.text = message;
-        Instance.textWarning.color = type == WarningType.Danger ? Instance.dangerColor : Instance.normalColor;
     }
 
     public static void Hide()

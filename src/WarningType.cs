@@ -1,5 +1,4 @@
 public enum WarningType
 {
-    Normal,
-    Danger
+    Normal
 }
