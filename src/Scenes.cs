@@ -22,13 +22,32 @@ public static partial class Scenes
     public static GameObject BuildView(Type type)
     {
         Func<GameObject> build;
-        if (views.TryGetValue(type, out build))
-            return build();
+        return views.TryGetValue(type, out build) ? build() : Bind(Make(type.Name), type).gameObject;
+    }
 
-        // A menu with nothing to bind is a plain object holding it.
-        GameObject view = Make(type.Name);
-        typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(view, null);
-        return view;
+    // Adds the menu to its view with a child object for each public component or GameObject field,
+    // named after the field.
+    static Component Bind(GameObject view, Type type)
+    {
+        Component menu = AddTo(view, type);
+        foreach (FieldInfo field in type.GetFields())
+        {
+            if (field.FieldType == typeof(GameObject))
+                field.SetValue(menu, Make(field.Name, view.transform));
+            else if (typeof(Component).IsAssignableFrom(field.FieldType))
+                field.SetValue(menu, AddTo(Make(field.Name, view.transform), field.FieldType));
+        }
+        return menu;
+    }
+
+    static T View<T>(GameObject view = null) where T : Component
+    {
+        return (T)Bind(view ?? Make(typeof(T).Name), typeof(T));
+    }
+
+    static Component AddTo(GameObject go, Type type)
+    {
+        return (Component)typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(go, null);
     }
 
     // The objects every scene shares.
