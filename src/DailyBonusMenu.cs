@@ -1,9 +1,14 @@
+using System;
 using TMPro;
 using UnityEngine;
 
 public class DailyBonusMenu : Dialog<DailyBonusMenu>
 {
     public TextMeshProUGUI textDay;
+    public TextMeshProUGUI textReward;
+
+    // The reward of each day; the last one stands for every later day.
+    public OpCoin[] rewards = { new OpCoin(100, 0), new OpCoin(200, 0), new OpCoin(300, 0), new OpCoin(400, 0), new OpCoin(500, 5) };
 
     public string referrer;
     public int count;
@@ -16,13 +21,23 @@ public class DailyBonusMenu : Dialog<DailyBonusMenu>
         Instance.count = count;
         Instance.isFirst = isFirst;
         Instance.textDay.text = "DAY " + (count + 1);
+        Instance.textReward.text = Instance.Reward().gold + " gold, " + Instance.Reward().ruby + " rubies";
     }
 
+    private OpCoin Reward()
+    {
+        return rewards[Math.Min(count, rewards.Length - 1)];
+    }
+
+    // Opened from the map on a day already claimed, the dialog only shows.
     public void OnClaimClick()
     {
         DailyBonusPanel panel = FindObjectOfType<DailyBonusPanel>();
-        if (panel != null)
+        if (panel != null && panel.CanClaim())
+        {
+            MoneySystem.Instance.AddOpCoin(Reward());
             panel.Claim();
+        }
         Close();
     }
 

@@ -40,8 +40,6 @@ public class ListQuestItem : ListItemBase
         // it on and white below.
         _claim.interactable = false;
         _completed.text = item.GetCurrentProgress().ToString("N0") + "/" + item.CurrentTargetValue.ToString("N0");
-        // If both values are ints this division truncates, e.g. 3/10 gives 0 and the bar stays
-        // empty until the target is reached.
         float t = item.GetCurrentProgress() / item.CurrentTargetValue;
         _progress.value = t;
         _claim.GetComponentInChildren<TextMeshProUGUI>().color = Color.gray;

@@ -5,6 +5,7 @@ using UnityEngine;
 public abstract class Menu : MonoBehaviour
 {
     private static readonly List<Menu> stack = new List<Menu>();
+    private static int backPressedFrame = -1;
 
     protected virtual bool IsDialog
     {
@@ -21,6 +22,17 @@ public abstract class Menu : MonoBehaviour
 
     public virtual void OnMenuBecameInvisible()
     {
+    }
+
+    // The back key goes to the top screen, dialogs included, once a press.
+    private void Update()
+    {
+        if (Input.GetKeyDown(KeyCode.Escape) && backPressedFrame != Time.frameCount
+            && stack.Count > 0 && stack[stack.Count - 1] == this)
+        {
+            backPressedFrame = Time.frameCount;
+            OnBackPressed();
+        }
     }
 
     private static Menu TopMenu()

@@ -135,6 +135,7 @@ public static partial class Scenes
         {
             DailyBonusMenu m = Make("DailyBonusMenu").AddComponent<DailyBonusMenu>();
             m.textDay = Text("TextDay", m.transform);
+            m.textReward = Text("TextReward", m.transform);
             Btn("ButtonClaim", m.transform, m.OnClaimClick);
             return m.gameObject;
         };

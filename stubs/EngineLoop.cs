@@ -61,6 +61,7 @@ namespace UnityEngine
             Engine.invokes.Clear();
             Engine.later.Clear();
             Engine.frame = 0;
+            Input.pressedFrame = -1;
             DG.Tweening.Tween.all.Clear();
             SceneManager.Reset();
             PlayerPrefs.DeleteAll();

@@ -265,6 +265,18 @@ namespace UnityEngine
         public static float unscaledTime => (float)ut;
         public static float deltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1;
+        public static int frameCount => Engine.frame;
+    }
+
+    public enum KeyCode { Escape }
+
+    // Keys are down for the one frame after the host presses them (Escape is Android's back key).
+    public static class Input
+    {
+        internal static int pressedFrame = -1;
+        static KeyCode pressedKey;
+        public static void PressKey(KeyCode key) { pressedKey = key; pressedFrame = Engine.frame + 1; }
+        public static bool GetKeyDown(KeyCode key) => pressedKey == key && pressedFrame == Engine.frame;
     }
 
     public static class Debug

@@ -27,6 +27,13 @@ public abstract class GameTest : System.IDisposable
         EngineLoop.Run(seconds);
     }
 
+    // The device's back key, pressed for one frame.
+    protected static void Back()
+    {
+        Input.PressKey(KeyCode.Escape);
+        EngineLoop.Step();
+    }
+
     protected static bool Shown(Component menu)
     {
         return menu != null && menu.gameObject.activeInHierarchy;

@@ -30,30 +30,32 @@ public class MainMenuTests : GameTest
         MoneySystem.Instance.AddGolds(5);
         PlayerPrefsManager.SetCompletedLevel(1);
         PlayerPrefsManager.SetInt("first_time_purchase", 1);
-        SettingMenu.Instance.OnBackPressed();
+        Back();
         Assert.Equal("125", top.textGold.text);
         Assert.True(Shown(m.questPanel) && Shown(m.infinityPanel));
         Assert.False(Shown(m.GetComponentInChildren<FirstTimePurchasePanel>()));
         Tap(m, "ButtonStage1");
-        StageMenu.Instance.OnBackPressed();
+        Back();
         top.buttonRuby.onClick.Invoke();
         Assert.Equal("main_menu_topbar_ruby", BankMenu.Instance.source);
         top.buttonGold.onClick.Invoke();
         Assert.Equal("main_menu_topbar_gold", BankMenu.Instance.source);
-        BankMenu.Instance.OnBackPressed();
+        Back();
         Tap(m, "ButtonShop");
         Assert.True(Shown(EquipMenu.Instance) && EquipMenu.Instance.shopPanel.activeSelf && !EquipMenu.Instance.equipPanel.activeSelf);
         Tap(m, "ButtonEquip");
         Assert.True(Shown(EquipMenu.Instance.buttonPlay) && !EquipMenu.Instance.shopPanel.activeSelf);
-        EquipMenu.Instance.OnBackPressed();
+        Back();
         Tap(m, "ButtonCinema");
         Assert.True(Shown(Cinema.Instance));
-        Cinema.Instance.OnBackPressed();
+        Back();
         Tap(m.questPanel, "ButtonQuest");
         Assert.True(Shown(QuestMenu.Instance));
-        QuestMenu.Instance.OnBackPressed();
-        m.OnBackPressed();
+        Back();
+        Back();
         Assert.True(Shown(ExitMenu.Instance));
+        Back();
+        Assert.True(!Shown(ExitMenu.Instance) && Shown(m));
     }
 
     // J8: stage -> levels per IsLevelUnlocked with stars -> equip -> Play loads GamePlay
@@ -111,7 +113,7 @@ public class MainMenuTests : GameTest
         Assert.False(Shown(StageMenu.Instance));
     }
 
-    // J10: daily bonus hidden for a new player; once a day after 0.5 s; claim; map menu button
+    // J10: daily bonus hidden for a new player; once a day after 0.5 s; claim pays the day's reward once; map menu button
     [Fact]
     public void DailyBonus()
     {
@@ -124,13 +126,23 @@ public class MainMenuTests : GameTest
         DailyBonusMenu d = DailyBonusMenu.Instance;
         Assert.True(Shown(d) && Shown(MainMenu.Instance));
         Assert.Equal(("auto_claim", 0, true), (d.referrer, d.count, d.isFirst));
+        Assert.Equal("100 gold, 0 rubies", d.textReward.text);
         Tap(d, "ButtonClaim");
         Assert.False(Shown(d));
-        Assert.Equal(DateTime.Now.ToString("MMddyyyy"), PlayerPrefsManager.GetString("daily_bonus_day"));
+        Assert.Equal((DateTime.Now.ToString("MMddyyyy"), 100), (PlayerPrefsManager.GetString("daily_bonus_day"), MoneySystem.Instance.GetCurrentGolds()));
         Load("MainMenu", 1);
         Assert.False(Shown(DailyBonusMenu.Instance));
         Tap(UnityEngine.Object.FindObjectOfType<DailyBonusPanel>(), "Button");
         EngineLoop.Run(0.5f);
-        Assert.Equal(("map_menu", 1, false), (DailyBonusMenu.Instance.referrer, DailyBonusMenu.Instance.count, DailyBonusMenu.Instance.isFirst));
+        d = DailyBonusMenu.Instance;
+        Assert.Equal(("map_menu", 1, false), (d.referrer, d.count, d.isFirst));
+        Tap(d, "ButtonClaim");
+        Assert.Equal((false, 100, 1), (Shown(d), MoneySystem.Instance.GetCurrentGolds(), PlayerPrefsManager.GetInt("daily_bonus")));
+        // a later day, the fifth claim: the last entry's reward
+        PlayerPrefsManager.SetString("daily_bonus_day", "01012026");
+        PlayerPrefsManager.SetInt("daily_bonus", 4);
+        Load("MainMenu", 1);
+        Tap(DailyBonusMenu.Instance, "ButtonClaim");
+        Assert.Equal((600, 5, 5), (MoneySystem.Instance.GetCurrentGolds(), MoneySystem.Instance.GetCurrentRubys(), PlayerPrefsManager.GetInt("daily_bonus")));
     }
 }

@@ -42,7 +42,8 @@ public class PauseTests : GameTest
         Assert.Equal((1f, 1f, 1f), (PlayerPrefsManager.GetMusicVolume(), music.volume, PlayerPrefsManager.GetSoundVolume()));
         p.buttonResume.onClick.Invoke();
         Assert.Equal((false, 1f, true, true), (Shown(p), Time.timeScale, EasyTouch.instance.enabled, music.isPlaying));
-        Pause().OnBackPressed();
+        Pause();
+        Back();
         Assert.Equal((false, 1f), (Shown(p), Time.timeScale));
     }
 
