@@ -3,8 +3,10 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-// Stands in for the Unity player: loads the main menu, plays level 1-1 shooting every zombie as it
-// appears, taps Next on the victory menu and reports what the game kept. The log goes to the console.
+// Stands in for the Unity player: loads the first scene on a fresh save and plays as a new player: the
+// intro (tapping each dialog and tutorial as it shows, and the missile button when asked), Next, then
+// level 1-1 shooting every zombie as it appears, Next, and reports what the game kept. The log goes to
+// the console.
 public static class Program
 {
     static void Tap(UnityEngine.UI.Button button)
@@ -22,13 +24,29 @@ public static class Program
     public static int Main()
     {
         Scenes.Register();
-        SceneManager.LoadScene("MainMenu");
-        EngineLoop.Run(1);
+        SceneManager.LoadScene("Loading");
 
-        Console.WriteLine("tap Stage 1");
-        MainMenu.Instance.OnStageButtonClick(1);
-        EngineLoop.Run(0.5f);
-        Tap(StageMenu.Instance.levelButtons[0]);
+        bool called = false;
+        if (!EngineLoop.RunUntil(() =>
+        {
+            if (GamePlayMenu.Instance == null) return false;
+            if (Shown(DialogScript.Instance)) Tap(DialogScript.Instance.buttonPositive);
+            foreach (GameObject tut in Finder.Instance.tutorialManager.tutViews)
+                if (tut != null && tut.activeSelf) Tap(tut.GetComponent<UnityEngine.UI.Button>());
+            if (!called && Shown(GamePlayMenu.Instance.buttonUseMissile) && Time.timeScale > 0)
+            {
+                called = true;
+                Tap(GamePlayMenu.Instance.buttonUseMissile);
+            }
+            return Shown(VictoryMenu.Instance);
+        }, 300))
+        {
+            Console.WriteLine("the intro did not end");
+            return 1;
+        }
+        Console.WriteLine("intro: scene " + SceneManager.GetActiveScene().name + ", wallet " +
+                          MoneySystem.Instance.GetCurrentGolds() + " gold, " + MoneySystem.Instance.GetCurrentRubys() + " rubies");
+        Tap(VictoryMenu.Instance.buttonNext);
         Tap(EquipMenu.Instance.buttonPlay);
 
         // Shoot every zombie until a result screen shows.

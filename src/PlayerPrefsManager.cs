@@ -47,6 +47,7 @@ public static class PlayerPrefsManager
     public static bool IsCanUseMissileSupport() { return GetBool("can_use_missile"); }
     public static void SetCanUseMissileSupportStatus(bool status) { SetBool("can_use_missile", status); }
 
+    public static bool IsPassIntro() { return GetBool(PASS_INTRO); }
     public static void SetIsPassIntro(bool isPass) { SetBool(PASS_INTRO, isPass); }
 
     public static void SetLastFinishedLevelInfo(LastFinishedLevelInfo info)

@@ -4,6 +4,7 @@ using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 // Builds the scenes and the menus' views in code, in place of the engine's scene and prefab files.
@@ -17,6 +18,13 @@ public static partial class Scenes
         RegisterGamePlay();
         RegisterGamePlayMenus();
         RegisterMainMenu();
+
+        // The first scene the player loads: a new player goes on to the intro.
+        SceneManager.Register("Loading", () =>
+        {
+            On(Add<LoadingMenu>("LoadingMenu"));
+            SceneManager.LoadScene(PlayerPrefsManager.IsPassIntro() ? "MainMenu" : "Intro");
+        });
     }
 
     public static GameObject BuildView(Type type)

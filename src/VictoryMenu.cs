@@ -23,7 +23,8 @@ public class VictoryMenu : SimpleMenu<VictoryMenu>
     protected override void Awake()
     {
         base.Awake();
-        buttonNext.onClick.AddListener(() => BackToMainMenu(true, "Equip"));
+        // After the intro, Next opens the selected level (1-1) rather than the one after it.
+        buttonNext.onClick.AddListener(() => BackToMainMenu(Finder.Instance.gamePlayerManager.playMode != PlayMode.INTRO, "Equip"));
         buttonHome.onClick.AddListener(() => BackToMainMenu(false, "Stage"));
     }
 

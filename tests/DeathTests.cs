@@ -48,7 +48,7 @@ public class DeathTests : GameTest
         Assert.Equal((20, 2), Wallet());
         g.buttonRetry.onClick.Invoke();
         EngineLoop.Run(0.1f);
-        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        Assert.Equal(("MainMenu", true, 1, 1), (SceneManager.GetActiveScene().name, Shown(EquipMenu.Instance), EquipMenu.Instance.stage, EquipMenu.Instance.level));
     }
 
     // J2: too few rubies: refused, the menu stays; its clock then gives up into game over

@@ -1,5 +1,6 @@
 using HedgehogTeam.EasyTouch;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -11,11 +12,13 @@ public class IntroTests : GameTest
 
     static bool Dialog(string message) => Shown(DialogScript.Instance) && DialogScript.Instance.message.text == message;
 
-    // J4: the INTRO script from start to the victory with its reward and pass flag
+    // J4: a new player's first scene goes on to the INTRO script, run to the victory with its reward and
+    // pass flag; Next opens 1-1's equip screen; once passed, the first scene goes on to the main menu
     [Fact]
     public void IntroRunsToVictory()
     {
-        Load("Intro");
+        Load("Loading");
+        Assert.Equal("Intro", SceneManager.GetActiveScene().name);
         IntroController ic = Object.FindObjectOfType<IntroController>();
         Assert.True(Until(() => Dialog(ic.messageOpen), 2));
         Assert.Equal(0f, Time.timeScale);
@@ -42,6 +45,11 @@ public class IntroTests : GameTest
         Assert.Equal(("2030", "3", true, 2630, 3), (v.textGold.text, v.textRuby.text, v.stars[2].activeSelf,
             MoneySystem.Instance.GetCurrentGolds(), MoneySystem.Instance.GetCurrentRubys()));
         Assert.Equal((true, true), (PlayerPrefsManager.GetBool(PlayerPrefsManager.PASS_INTRO), NotificationReadyGame.Instance == null));
+        v.buttonNext.onClick.Invoke();
+        EngineLoop.Run(0.1f);
+        Assert.Equal((true, 1, 1), (Shown(EquipMenu.Instance), EquipMenu.Instance.stage, EquipMenu.Instance.level));
+        Load("Loading");
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
     }
 
     // J6: level 1-2 shows the environment then the enemy intro before play, the weapon tut 0.5 s into play;

@@ -39,7 +39,7 @@ public class LevelTests : GameTest
         Assert.True(v.stars[2].activeSelf && v.comboStar.activeSelf && v.healthStar.activeSelf);
         v.buttonNext.onClick.Invoke();
         EngineLoop.Run(0.1f);
-        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        Assert.Equal(("MainMenu", true), (SceneManager.GetActiveScene().name, Shown(UnlockBonusFeaturesMenu.Instance)));
 
         PlayerPrefsManager.SetInt("victory_count", 2);
         Load("GamePlay");
