@@ -21,7 +21,8 @@ public class DailyBonusMenu : Dialog<DailyBonusMenu>
         Instance.count = count;
         Instance.isFirst = isFirst;
         Instance.textDay.text = "DAY " + (count + 1);
-        Instance.textReward.text = Instance.Reward().gold + " gold, " + Instance.Reward().ruby + " rubies";
+        OpCoin reward = Instance.Reward();
+        Instance.textReward.text = reward.gold + " gold, " + reward.ruby + " rubies";
     }
 
     private OpCoin Reward()
