@@ -36,7 +36,7 @@ public class IntroController : MonoBehaviour
         Finder.Instance.gamePlayerManager.IsShowReady = false;
 
         Invoke("ShowMessageOpenIntro", delayStartIntro);
-        // These three coroutines run at the same time. Only the low-health path stops the others.
+        // These three coroutines run at the same time. Whichever missile call comes first stops the others.
         StartCoroutine(CheckDelayToCallMissile());
         StartCoroutine(CheckPlayerHealth());
         StartCoroutine(CheckDelayToSwitchGun());
@@ -78,6 +78,7 @@ public class IntroController : MonoBehaviour
     {
         yield return new WaitForSeconds(delayToEndIntro);
         ShowMessageCallSupport();
+        StopAllCoroutines();
     }
 
     private IEnumerator CheckPlayerHealth()

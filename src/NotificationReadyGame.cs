@@ -57,7 +57,9 @@ public class NotificationReadyGame : Dialog<NotificationReadyGame> {
 
         Instance.animator.Play("ShowUp", -1, 0);
         SingletonBehaviour<SoundManager>.Instance.PlaySound(sounds[3].clip, sounds[3].volumeScale);
-        // Waits for the animation clip plus one second, e.g. a 1.5 s clip closes after 2.5 s.
+        // The played state is current from the next frame. Then it waits for the animation clip plus
+        // one second, e.g. a 1.5 s clip closes after 2.5 s.
+        yield return null;
         yield return new WaitForSeconds(Instance.animator.GetCurrentAnimatorStateInfo(0).length + 1.0f);
 
         Hide();

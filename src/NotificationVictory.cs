@@ -27,10 +27,10 @@ public class NotificationVictory : Dialog<NotificationVictory> {
     static IEnumerator CountNumber() {
         Instance.canvasGroup.alpha = 1.0f;
 
-        // End time of the track is multiplied by the time scale to get the wait time, e.g. an end
-        // of 2 with a scale of 1 gives 2 s.
+        // End time of the track is divided by the time scale to get the wait time, e.g. an end
+        // of 2 with a scale of 2 gives 1 s.
         float animationTime =
-            Instance.spineAnimation.AnimationState.SetAnimation(1, Instance.animationShowUp, false).AnimationEnd *
+            Instance.spineAnimation.AnimationState.SetAnimation(1, Instance.animationShowUp, false).AnimationEnd /
             Instance.spineAnimation.AnimationState.TimeScale;
 
         // Particles start halfway through the animation.

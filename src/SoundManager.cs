@@ -83,6 +83,7 @@ public class SoundManager : SingletonBehaviour<SoundManager>
     protected override void OnDestroy()
     {
         base.OnDestroy();
+        SceneManager.sceneLoaded -= OnSceneLoaded;
         EventManager.Instance.RemoveListener<OnSoundVolumeChange>(OnSoundVolumeChange);
         EventManager.Instance.RemoveListener<OnMusicVolumeChange>(OnMusicVolumeChange);
     }

@@ -246,12 +246,22 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo { public float length; }
 
+    // Every state lasts length, but the entry state, which is empty. As in Unity, a state played
+    // becomes current at the next frame: until then the state info is the one before it.
     public class Animator : Behaviour
     {
         public string currentState;
         public float length;
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0) => currentState = stateName;
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { length = length };
+        string previousState;
+        int playFrame = -1;
+        public void Play(string stateName, int layer = -1, float normalizedTime = 0)
+        {
+            if (playFrame != Time.frameCount) previousState = currentState;
+            currentState = stateName;
+            playFrame = Time.frameCount;
+        }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
+            new AnimatorStateInfo { length = (playFrame == Time.frameCount ? previousState : currentState) == null ? 0 : length };
     }
 
     public class CanvasGroup : Behaviour { public float alpha = 1; }

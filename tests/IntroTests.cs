@@ -20,6 +20,7 @@ public class IntroTests : GameTest
         Load("Loading");
         Assert.Equal("Intro", SceneManager.GetActiveScene().name);
         IntroController ic = Object.FindObjectOfType<IntroController>();
+        ic.delayToEndIntro = 15; // the timer calls support before low health does
         Assert.True(Until(() => Dialog(ic.messageOpen), 2));
         Assert.Equal(0f, Time.timeScale);
         DialogScript.Instance.buttonPositive.onClick.Invoke();
@@ -33,6 +34,10 @@ public class IntroTests : GameTest
         Assert.Equal((true, 0f), (Tut(TUT_TYPE.RESCUE_BUTTON).activeSelf, Time.timeScale));
         Tap(Tut(TUT_TYPE.RESCUE_BUTTON));
         Assert.Equal(1f, Time.timeScale);
+        // low health after the timer's call calls support no more
+        Finder.Instance.playerController.TakeDamage(Finder.Instance.playerController.Health - 20);
+        EngineLoop.Run(0.6f);
+        Assert.Equal((false, 1f), (Shown(DialogScript.Instance), Time.timeScale));
         missile.onClick.Invoke();
         Assert.True(Shown(NotificationCallBackupMenu.Instance));
         Assert.True(Until(() => Dialog(ic.messageEnd), 2));

@@ -17,6 +17,9 @@ public class LevelTests : GameTest
         Assert.Equal((true, false, true, true), (Shown(NotificationReadyGame.Instance), EasyTouch.instance.enabled,
             AdsController.Instance.IsAdsLoaded(AdPlacement.X2Victory), AdsController.Instance.IsAdsLoaded(AdPlacement.Revive)));
         Assert.Equal(gm.gunPosition, PlayerEquipmentContainer.Instance.activeGuns[1].transform.parent);
+        // 2.4 s of countdown from 2.3 s, then the ShowUp clip (1 s) and one second more
+        Assert.True(Until(() => !Shown(NotificationReadyGame.Instance), 5));
+        Assert.InRange(Time.time, 6.7f, 6.8f);
         Assert.True(Until(gm.IsPlaying, 5));
         Assert.Equal((true, 1), (EasyTouch.instance.enabled, GameLevelController.Instance.ActiveEnemyWave.SpawnedZombies.Count));
         ShootAll();
