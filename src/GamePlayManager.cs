@@ -20,7 +20,7 @@ public class GamePlayManager : AbstractFSMBehaviour
     private BaseState gameOverState;
     private BaseState winLevelState;
     private BaseState onRevivingState;
-    private BaseState onDialogSate;
+    private BaseState onDialogState;
     //not used yet
     private BaseState onEnemyInforState;
 
@@ -68,7 +68,7 @@ public class GamePlayManager : AbstractFSMBehaviour
 
     private int dialogId;
     private float startPlayingTime;
-    private bool isShowCallMissibleGuide;
+    private bool isShowCallMissileGuide;
 
     private OpCoin BonusGold = null;
     private readonly float intervalDelayCelebrating = 2f;
@@ -138,7 +138,7 @@ public class GamePlayManager : AbstractFSMBehaviour
         gameOverState = new BaseState("game_over_state");
         winLevelState = new BaseState("win_level_state");
         onRevivingState = new BaseState("on_reviving_state");
-        onDialogSate = new BaseState("on_dialog_state");
+        onDialogState = new BaseState("on_dialog_state");
 
         loadingState.OnEnterState = HandleOnEnterLoadingState;
         loadingState.OnExitState = HandleOnExitLoadingState;
@@ -156,11 +156,11 @@ public class GamePlayManager : AbstractFSMBehaviour
 
         onRevivingState.OnEnterState = HandleOnEnterRevivingState;
         
-        onDialogSate.OnEnterState = HandleOnEnterDialogState;
+        onDialogState.OnEnterState = HandleOnEnterDialogState;
 
         //Register all states
         RegisterState(loadingState);
-        RegisterState(onDialogSate);
+        RegisterState(onDialogState);
         RegisterState(playingState);
         RegisterState(pausingState);
         RegisterState(gameOverState);
@@ -377,9 +377,9 @@ public class GamePlayManager : AbstractFSMBehaviour
             float previousTime = PlayerPrefs.GetFloat("x2_ads_last_time", 0);
             // Double rewards are offered only when X2AdsDelayTime seconds have passed since the
             // last x2 ad and the ad is loaded. This check uses >=, while the victory path uses >.
-            var isExperimentalRewardAcitve = (currentTime - previousTime >= RemoteSettingsConfig.X2AdsDelayTime);
+            var isExperimentalRewardActive = (currentTime - previousTime >= RemoteSettingsConfig.X2AdsDelayTime);
 
-            if (isExperimentalRewardAcitve && AdsController.Instance.IsAdsLoaded(AdPlacement.X2GameOver))
+            if (isExperimentalRewardActive && AdsController.Instance.IsAdsLoaded(AdPlacement.X2GameOver))
             {
                 DoubleRewardMenu.Show(tempCurrentGolds, tempCurrentRubys, (bool isDoubled) =>
                 {
@@ -624,9 +624,9 @@ public class GamePlayManager : AbstractFSMBehaviour
     {
         float currentTime = TimeUtilities.GetTotalSeconds2017();
         float previousTime = PlayerPrefs.GetFloat("x2_ads_last_time", 0);
-        var isExperimentalRewardAcitve = (currentTime - previousTime > RemoteSettingsConfig.X2AdsDelayTime);
+        var isExperimentalRewardActive = (currentTime - previousTime > RemoteSettingsConfig.X2AdsDelayTime);
 
-        if (playMode == PlayMode.LEVEL && isExperimentalRewardAcitve && AdsController.Instance.IsAdsLoaded(AdPlacement.X2Victory))
+        if (playMode == PlayMode.LEVEL && isExperimentalRewardActive && AdsController.Instance.IsAdsLoaded(AdPlacement.X2Victory))
         {
             DoubleRewardMenu.Show(tempCurrentGolds, tempCurrentRubys, (bool isDoubled) =>
             {
@@ -720,7 +720,7 @@ public class GamePlayManager : AbstractFSMBehaviour
 
         if (hasIntro)
         {
-            SwitchState(onDialogSate);
+            SwitchState(onDialogState);
 
             yield break;
         }
@@ -1150,9 +1150,9 @@ public class GamePlayManager : AbstractFSMBehaviour
 
         // The rescue hint is shown at most once per session, when damage drops health to 30% or
         // less in LEVEL mode.
-        if (percent <= 0.3f && !isShowCallMissibleGuide && playMode == PlayMode.LEVEL)
+        if (percent <= 0.3f && !isShowCallMissileGuide && playMode == PlayMode.LEVEL)
         {
-            isShowCallMissibleGuide = true;
+            isShowCallMissileGuide = true;
             TutorialManager tutorialManager = Finder.Instance.tutorialManager;
             if (tutorialManager != null)
             {
