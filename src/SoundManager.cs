@@ -122,7 +122,7 @@ public class SoundManager : SingletonBehaviour<SoundManager>
         audioSource.volume = volume;
         audioSource.PlayOneShot(clip, volumeScale);
         // The pooled object is kept one second past the clip length before it is returned.
-        yield return new WaitForSeconds((float)clip.length + 1);
+        yield return new WaitForSeconds(clip.length + 1);
         SpawnerManager.Instance.Destroy(audioSourceObj);
     }
 
@@ -181,7 +181,7 @@ public class SoundManager : SingletonBehaviour<SoundManager>
         audioSource.PlayOneShot(clip, volumeScale);
         // After the clip ends, the source is released and the channel entry removed. The next call
         // on this channel creates a fresh source.
-        yield return new WaitForSeconds((float)clip.length);
+        yield return new WaitForSeconds(clip.length);
         if (audioSource != null)
         {
             SpawnerManager.Instance.Destroy(audioSource.gameObject);
@@ -320,18 +320,18 @@ public class SoundManager : SingletonBehaviour<SoundManager>
         musicSource.Play();
     }
 
-    private void OnSoundVolumeChange(OnSoundVolumeChange paramters)
+    private void OnSoundVolumeChange(OnSoundVolumeChange parameters)
     {
         // Only future effects use the new value. Sounds already playing keep their volume.
-        volumeSound = paramters.currentVolume;
+        volumeSound = parameters.currentVolume;
     }
 
-    private void OnMusicVolumeChange(OnMusicVolumeChange paramters)
+    private void OnMusicVolumeChange(OnMusicVolumeChange parameters)
     {
-        volumeMusic = paramters.currentVolume;
+        volumeMusic = parameters.currentVolume;
         if (musicSource != null)
         {
-            musicSource.volume = paramters.currentVolume;
+            musicSource.volume = parameters.currentVolume;
         }
     }
     #endregion
@@ -354,14 +354,14 @@ public class SoundManager : SingletonBehaviour<SoundManager>
         PlayRandomSound(SoundChannel.Warning, soundWarnings);
     }
 
-    private void PlayRandomSound(SoundChannel chanel, AudioClipExtend[] audioClips)
+    private void PlayRandomSound(SoundChannel channel, AudioClipExtend[] audioClips)
     {
         // The integer Random.Range excludes the max, so any index in the array can be chosen. An
         // empty array throws.
         int randomIndex = Random.Range(0, audioClips.Length);
         AudioClip clip = audioClips[randomIndex].clip;
         float volumeScale = audioClips[randomIndex].volumeScale;
-        PlayChannelSound((int)chanel, clip, volumeScale);
+        PlayChannelSound((int)channel, clip, volumeScale);
     }
 
     public void PlaySoundGameOver()
@@ -422,10 +422,10 @@ public class SoundManager : SingletonBehaviour<SoundManager>
     public void PlaySoundSplash()
     {
         PlaySound(splashMusic.clip, splashMusic.volumeScale);
-        StartCoroutine(PlaySplashShiledSound());
+        StartCoroutine(PlaySplashShieldSound());
     }
 
-    IEnumerator PlaySplashShiledSound()
+    IEnumerator PlaySplashShieldSound()
     {
         yield return new WaitForSecondsRealtime(2.5f);
         PlaySound(splashShieldFallen.clip, splashShieldFallen.volumeScale);
