@@ -40,8 +40,7 @@ public class ListQuestItem : ListItemBase
         // it on and white below.
         _claim.interactable = false;
         _completed.text = item.GetCurrentProgress().ToString("N0") + "/" + item.CurrentTargetValue.ToString("N0");
-        float t = item.GetCurrentProgress() / item.CurrentTargetValue;
-        _progress.value = t;
+        _progress.value = item.GetCurrentProgress() / item.CurrentTargetValue;
         _claim.GetComponentInChildren<TextMeshProUGUI>().color = Color.gray;
 
         // Once every target is rewarded, the row shows "COMPLETED", a full bar, and hides both the
@@ -77,16 +76,14 @@ public class ListQuestItem : ListItemBase
             {
                 case (QuestRewardType.Gold):
                     {
-                        var rewardAmount = (float)questRewards[i].amount;
-                        goldReward.transform.Find("Text").GetComponent<TextMeshProUGUI>().text = rewardAmount.ToString();
+                        goldReward.transform.Find("Text").GetComponent<TextMeshProUGUI>().text = questRewards[i].amount.ToString();
 
                         goldReward.SetActive(true);
                         break;
                     }
                 case (QuestRewardType.Ruby):
                     {
-                        var rewardRubyAmount = (float)questRewards[i].amount;
-                        rubyReward.transform.Find("Text").GetComponent<TextMeshProUGUI>().text = rewardRubyAmount.ToString();
+                        rubyReward.transform.Find("Text").GetComponent<TextMeshProUGUI>().text = questRewards[i].amount.ToString();
 
                         rubyReward.SetActive(true);
                         break;

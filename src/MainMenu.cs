@@ -46,8 +46,7 @@ public class MainMenu : SimpleMenu<MainMenu> {
     public override void OnMenuBecameInvisible()
     {
         base.OnMenuBecameInvisible();
-        OnMainMenuInvisible evt = new OnMainMenuInvisible();
-        EventManager.Instance.TriggerEvent(evt);
+        EventManager.Instance.TriggerEvent(new OnMainMenuInvisible());
     }
 
     #region Button Stage
