@@ -21,11 +21,11 @@ public static partial class Scenes
             handler.AddComponent<MainMenuIntentHandler>();
             handler.SetActive(true);
 
-            // Map: 3 stages of 3 friend avatars, hidden until an image loads.
+            // Map: 3 friend avatars a stage, hidden until an image loads.
             GameObject map = Make("MapMenu");
             MapMenuSocial social = map.AddComponent<MapMenuSocial>();
-            social.StageAvatars = new FriendAvatars[3];
-            for (int s = 0; s < 3; s++)
+            social.StageAvatars = new FriendAvatars[GameConfig.Instance.levelOfStages.Length];
+            for (int s = 0; s < social.StageAvatars.Length; s++)
             {
                 FriendAvatars fa = Add<FriendAvatars>("Stage" + (s + 1), map.transform);
                 fa.avatars = new AvatarImage[3];
