@@ -9,7 +9,7 @@ public class ComboTests : GameTest
 
     static bool InMainMenu() => SceneManager.GetActiveScene().name == "MainMenu";
 
-    // J5: the bonus popup, the combo target reached, the waves cleared: the bonus is paid and shown
+    // The bonus popup, the combo target reached, the waves cleared: the bonus is paid and shown
     [Fact]
     public void ComboWinPaysBonus()
     {
@@ -25,7 +25,7 @@ public class ComboTests : GameTest
         Assert.Equal((500, 0), Wallet());
     }
 
-    // J5: waves cleared under the target (a hit breaks the combo) lose, pay nothing and reach the main
+    // Waves cleared under the target (a hit breaks the combo) lose, pay nothing and reach the main
     // menu through the ad; a death after paying first_time_purchase goes there straight
     [Fact]
     public void ComboLossPaysNothingAndReachesMainMenu()

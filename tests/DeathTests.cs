@@ -10,7 +10,7 @@ public class DeathTests : GameTest
 
     static bool Over() => Shown(DoubleRewardMenu.Instance) || Shown(GameOverMenu.Instance);
 
-    // J2: two kills, death, paid revive, play goes on; second death: game over with wallet and record
+    // Two kills, death, paid revive, play goes on; second death: game over with wallet and record
     [Fact]
     public void PaidReviveThenSecondDeathEndsGame()
     {
@@ -51,7 +51,7 @@ public class DeathTests : GameTest
         Assert.Equal(("MainMenu", true, 1, 1), (SceneManager.GetActiveScene().name, Shown(EquipMenu.Instance), EquipMenu.Instance.stage, EquipMenu.Instance.level));
     }
 
-    // J2: too few rubies: refused, the menu stays; its clock then gives up into game over
+    // Too few rubies: refused, the menu stays; its clock then gives up into game over
     [Fact]
     public void TooFewRubiesRefusedThenClockGivesUp()
     {
@@ -65,7 +65,7 @@ public class DeathTests : GameTest
         Assert.False(Shown(ReviveMenu.Instance));
     }
 
-    // J2: a death on a boss level goes straight to game over
+    // A death on a boss level goes straight to game over
     [Fact]
     public void BossLevelDeathIsGameOver()
     {

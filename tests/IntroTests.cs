@@ -12,7 +12,7 @@ public class IntroTests : GameTest
 
     static bool Dialog(string message) => Shown(DialogScript.Instance) && DialogScript.Instance.message.text == message;
 
-    // J4: a new player's first scene goes on to the INTRO script, run to the victory with its reward and
+    // A new player's first scene goes on to the INTRO script, run to the victory with its reward and
     // pass flag; Next opens 1-1's equip screen; once passed, the first scene goes on to the main menu
     [Fact]
     public void IntroRunsToVictory()
@@ -57,7 +57,7 @@ public class IntroTests : GameTest
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
     }
 
-    // J6: level 1-2 shows the environment then the enemy intro before play, the weapon tut 0.5 s into play;
+    // Level 1-2 shows the environment then the enemy intro before play, the weapon tut 0.5 s into play;
     // level 1-3 shows the rescue tut after 20 s of play
     [Fact]
     public void IntroScreensAndTutorials()

@@ -3,7 +3,7 @@ using Xunit;
 
 public class KillStreakTests : GameTest
 {
-    // J14: combos 2 and 3 show their image with "Effect01" and sound; 5 shows its name, a new message restarts the 1 s timer
+    // Combos 2 and 3 show their image with "Effect01" and sound; 5 shows its name, a new message restarts the 1 s timer
     [Fact]
     public void StreaksShowImageThenText()
     {
@@ -29,7 +29,7 @@ public class KillStreakTests : GameTest
         Assert.False(Shown(n));
     }
 
-    // J14: the intro's missile call shows NotificationCallBackupMenu, which closes 3 s later
+    // The intro's missile call shows NotificationCallBackupMenu, which closes 3 s later
     [Fact]
     public void CallBackupMenuClosesAfter3s()
     {

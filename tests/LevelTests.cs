@@ -8,7 +8,7 @@ public class LevelTests : GameTest
 {
     static (int, int) Wallet() => (MoneySystem.Instance.GetCurrentGolds(), MoneySystem.Instance.GetCurrentRubys());
 
-    // J1: loading, coins, a win with kills only; then a run through rate, thank-you and double reward in order
+    // Loading, coins, a win with kills only; then a run through rate, thank-you and double reward in order
     [Fact]
     public void WinLevelThenRateAndDoubleReward()
     {

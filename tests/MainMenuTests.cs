@@ -8,7 +8,7 @@ public class MainMenuTests : GameTest
 {
     static void Tap(Component root, string name) { root.transform.Find(name).GetComponent<Button>().onClick.Invoke(); }
 
-    // J8: top bar, bank gate, settings, refresh on visible, invisible event, screens, back key
+    // Top bar, bank gate, settings, refresh on visible, invisible event, screens, back key
     [Fact]
     public void MainMenuButtons()
     {
@@ -58,7 +58,7 @@ public class MainMenuTests : GameTest
         Assert.True(!Shown(ExitMenu.Instance) && Shown(m));
     }
 
-    // J8: stage -> levels per IsLevelUnlocked with stars -> equip -> Play loads GamePlay
+    // Stage -> levels per IsLevelUnlocked with stars -> equip -> Play loads GamePlay
     [Fact]
     public void StageEquipPlay()
     {
@@ -83,7 +83,7 @@ public class MainMenuTests : GameTest
         Assert.Equal("GamePlay", SceneManager.GetActiveScene().name);
     }
 
-    // J9: the intent from the gameplay side routes the main menu
+    // The intent from the gameplay side routes the main menu
     [Fact]
     public void ReturnRouting()
     {
@@ -113,7 +113,7 @@ public class MainMenuTests : GameTest
         Assert.False(Shown(StageMenu.Instance));
     }
 
-    // J10: daily bonus hidden for a new player; once a day after 0.5 s; claim pays the day's reward once; map menu button
+    // Daily bonus hidden for a new player; once a day after 0.5 s; claim pays the day's reward once; map menu button
     [Fact]
     public void DailyBonus()
     {

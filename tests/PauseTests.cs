@@ -21,7 +21,7 @@ public class PauseTests : GameTest
         return PauseMenu.Instance;
     }
 
-    // J3: speed toggle, pause, switches showing and setting the volumes, resume by button and back key
+    // Speed toggle, pause, switches showing and setting the volumes, resume by button and back key
     [Fact]
     public void PauseSwitchesResumeAndSpeed()
     {
@@ -47,7 +47,7 @@ public class PauseTests : GameTest
         Assert.Equal((false, 1f), (Shown(p), Time.timeScale));
     }
 
-    // J3: quit asks; cancel stays paused; OK reaches MainMenu through the FinishLevel ad, or straight once paid
+    // Quit asks; cancel stays paused; OK reaches MainMenu through the FinishLevel ad, or straight once paid
     [Fact]
     public void QuitReachesMainMenuWithAndWithoutAd()
     {
@@ -70,7 +70,7 @@ public class PauseTests : GameTest
         }
     }
 
-    // J7: the missile button shows once unlocked (level 3+, kept) and its strike kills half the zombies
+    // The missile button shows once unlocked (level 3+, kept) and its strike kills half the zombies
     [Fact]
     public void MissileUnlocksAndKillsHalf()
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 public class RecordsTests : GameTest
 {
-    // J15: records as one JSON, kept only when better, best score and stars kept
+    // Records as one JSON, kept only when better, best score and stars kept
     [Fact]
     public void LevelRecords()
     {
@@ -23,7 +23,7 @@ public class RecordsTests : GameTest
         Assert.Equal(2, JsonUtility.FromJson<StageDataCollection>(PlayerPrefs.GetString("STAGE_DATA")).stageData.Count);
     }
 
-    // J15: completing levels and stages, replays, unlocked levels, next open level
+    // Completing levels and stages, replays, unlocked levels, next open level
     [Fact]
     public void LevelProgress()
     {
@@ -47,7 +47,7 @@ public class RecordsTests : GameTest
         Assert.True(lm.IsLevelUnlocked(1, 9) && lm.IsLevelUnlocked(2, 1) && !lm.IsLevelUnlocked(2, 2) && !lm.IsLevelUnlocked(3, 1));
     }
 
-    // J16: wallet adds, withdraws, not enough, whole balance, both-or-nothing, no amounts <= 0
+    // Wallet adds, withdraws, not enough, whole balance, both-or-nothing, no amounts <= 0
     [Fact]
     public void Wallet()
     {

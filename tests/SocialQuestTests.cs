@@ -12,7 +12,7 @@ public class SocialQuestTests : GameTest
 {
     static string Text(Component c, string name) { return c.transform.Find(name).GetComponent<TMPro.TextMeshProUGUI>().text; }
 
-    // J11: avatars from a local server, a failing URL, extra URLs dropped, bad stage ignored, reset
+    // Avatars from a local server, a failing URL, extra URLs dropped, bad stage ignored, reset
     [Fact]
     public void FriendAvatarsFromServer()
     {
@@ -50,7 +50,7 @@ public class SocialQuestTests : GameTest
         Assert.DoesNotContain(social.StageAvatars.SelectMany(s => s.avatars), a => a.gameObject.activeSelf);
     }
 
-    // J12: kills advance the quest; row, badge, claim, reward popup, COMPLETED
+    // Kills advance the quest; row, badge, claim, reward popup, COMPLETED
     [Fact]
     public void QuestPlayedShownClaimed()
     {

@@ -13,7 +13,7 @@ public class SoundTests : GameTest
         return a;
     }
 
-    // J13: an effect plays on a pooled source at sound volume x scale, back 1 s after the clip; the event changes later effects
+    // An effect plays on a pooled source at sound volume x scale, back 1 s after the clip; the event changes later effects
     [Fact]
     public void EffectOnPooledSourceAtVolumeTimesScale()
     {
@@ -32,7 +32,7 @@ public class SoundTests : GameTest
         Assert.Equal(("soundStarEffect", .25f), Last());
     }
 
-    // J13: a channel replaces its sound; a loop runs once per id until stopped; a delayed loop replays; a scene load clears the loops and re-reads volumes; doors
+    // A channel replaces its sound; a loop runs once per id until stopped; a delayed loop replays; a scene load clears the loops and re-reads volumes; doors
     [Fact]
     public void ChannelsLoopsAndSceneLoad()
     {
@@ -71,7 +71,7 @@ public class SoundTests : GameTest
         Assert.Equal(3, AudioSource.History.Count(h => h.clip == c));
     }
 
-    // J13: music loops at music volume x scale, pauses, resumes, follows the event, stops; splash, then the shield 2.5 s later at its own scale
+    // Music loops at music volume x scale, pauses, resumes, follows the event, stops; splash, then the shield 2.5 s later at its own scale
     [Fact]
     public void MusicAndSplash()
     {
